@@ -36,6 +36,7 @@ public class menuController : MonoBehaviour {
 
     void Awake()
     {
+        idPlane = selectedPlane = PlayerPrefs.GetInt("idPlane");
         for (int i = 0; i < planes.Length; i++)
         {
             planes[i].SetActive(false);
@@ -45,7 +46,6 @@ public class menuController : MonoBehaviour {
         // "scores" is also the key tgGame adds round earnings to, so race score and shop money are
         // one balance.
         money = PlayerPrefs.GetInt("scores");
-        idPlane = selectedPlane = PlayerPrefs.GetInt("idPlane");
         for (int i = 0; i < boughtModels.Length; i++)
         {
             // A missing key reads as 0, so any model never saved counts as not owned.

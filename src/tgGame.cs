@@ -326,7 +326,7 @@ public class tgGame : MonoBehaviour {
 		for (int i=stars; i<3; i++) {
 			starsOn [i].SetActive (false);
 		}
-		PlayerPrefs.SetInt ("levelStars"+(PlayerPrefs.GetInt ("levelCurrent")+1), stars);
+		PlayerPrefs.SetInt ("levelStars"+PlayerPrefs.GetInt ("levelCurrent"), stars);
 		// The next level opens only when the highest opened level is won, and never past levelMax.
 		if (PlayerPrefs.GetInt ("levelCurrent") == PlayerPrefs.GetInt ("levelOpened") && PlayerPrefs.GetInt ("levelOpened") < PlayerPrefs.GetInt ("levelMax")) {
 			PlayerPrefs.SetInt ("levelOpened", PlayerPrefs.GetInt ("levelOpened") + 1);
@@ -384,7 +384,7 @@ public class tgGame : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Flips and persists the sound flag. This toggle always shows an ad.
+	/// Flips and persists the sound flag; the slider follows it. This toggle always shows an ad.
 	/// </summary>
 	public void btnSoundOnOff ()
 	{
@@ -397,6 +397,7 @@ public class tgGame : MonoBehaviour {
 			imgSoundBtn.sprite = spSoundOff;
 			AudioListener.volume=0;
 		}
+		sliderSound.value = AudioListener.volume;
         FindObjectOfType<GBNHZshow>().ShowNow();
     }
 
@@ -450,15 +451,15 @@ public class tgGame : MonoBehaviour {
 
 	void Awake ()
 	{
+		scoresOnCurrentLevel = 0;
+		PlayerLoadPrefs ();
 		if (Application.loadedLevelName == strSceneMainMenu) {
 			Debug.Log ("SNDVOL=" + AudioListener.volume);
-			// The slider takes the current volume first. Otherwise MainMenuUpd would overwrite the
-			// volume with the slider's old value.
+			// The slider takes the volume the saved sound flag gave. Otherwise MainMenuUpd would
+			// overwrite the volume with the slider's old value.
 			sliderSound.value = AudioListener.volume;
 			MainMenuUpd ();
 		}
-		scoresOnCurrentLevel = 0;
-		PlayerLoadPrefs ();
 		// A scene entered with time stopped starts running.
 		Time.timeScale = 1f;
 	}
