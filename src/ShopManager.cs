@@ -190,6 +190,8 @@ public class ShopManager : MonoBehaviour
                     carBox[id].count = 0;
                     carBox[id].bought = true;
                 }
+                // A locked car stays unowned and unselected.
+                if (!carBox[id].bought) return;
                 carCost.text = "BOUGHT";
                 buttonShopText.text = "SELECTED";
                 carBox[id].bought = true;
