@@ -254,7 +254,9 @@ public static class Scenes
         Zone("FuelZone", "fuel", new Vector3(-10, 0, 0), new Vector3(5, 5, 5));
         Zone("MudZone", "Mud", new Vector3(0, 0, 40), new Vector3(10, 1, 10));
         GameObject checkPoint = Zone("CheckPoint", "CheckPoint", new Vector3(0, 1, 60), new Vector3(5, 5, 1));
-        Add<iLook>("Arrow").target = checkPoint.transform;
+        iLook arrow = Add<iLook>("Arrow");
+        arrow.transform.position = new Vector3(20, 3, 0);
+        arrow.target = checkPoint.transform;
         Add<lookAtMe>("Sign").transform.position = new Vector3(3, 2, 10);
         Add<rotate>("Coin").speed = 5;
     }
