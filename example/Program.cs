@@ -17,7 +17,14 @@ public static class Program
         string line;
         while ((line = Console.ReadLine()) != null)
         {
-            Run(line);
+            try
+            {
+                Run(line);
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine((e.InnerException ?? e).Message);
+            }
         }
         PlayerPrefs.Save();
     }
@@ -61,8 +68,9 @@ public static class Program
                 Set(Find(w[1]), w[2], string.Join(" ", w.Skip(3)));
                 break;
             case "hit":
+                GameObject hit = Find(w[1]);
                 GameObject other = GameObject.FindWithTag(w.Length > 3 ? w[3] : "Ground");
-                Find(w[1])?.SendMessage("OnCollisionEnter", new Collision(other, (Vector3)Parse(w[2], typeof(Vector3)), Find(w[1]).transform.position));
+                hit?.SendMessage("OnCollisionEnter", new Collision(other, (Vector3)Parse(w[2], typeof(Vector3)), hit.transform.position));
                 break;
             case "enter":
             case "stay":

@@ -148,11 +148,6 @@ namespace UnityEngine
         {
             return Vector3.From(Num.Vector3.Transform(v.N, q.N));
         }
-
-        public override string ToString()
-        {
-            return eulerAngles.ToString();
-        }
     }
 
     public static class Mathf
