@@ -609,11 +609,11 @@ namespace UnityEngine
         /// </summary>
         internal static void AwakeAll(GameObject root = null)
         {
-            HashSet<Transform> under = root?.transform.Tree().ToHashSet();
+            HashSet<Transform> under = null;
             for (int i = 0; i < components.Count && !building; i++)
             {
                 MonoBehaviour b = components[i] as MonoBehaviour;
-                if (b != null && !b.awoken && b.gameObject.activeInHierarchy && (under == null || under.Contains(b.transform)))
+                if (b != null && !b.awoken && b.gameObject.activeInHierarchy && (root == null || (under ??= root.transform.Tree().ToHashSet()).Contains(b.transform)))
                 {
                     b.awoken = true;
                     Call(b, "Awake", null);
