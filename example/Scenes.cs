@@ -187,13 +187,13 @@ public static class Scenes
         AnimController anim = rider.AddComponent<AnimController>();
         anim.bike = controller;
         anim.biker = ragdoll.ragdollAnimator = rider.AddComponent<Animator>();
-        ragdoll.objectsToDetach = new GameObject[0];
         foreach (string bone in new[] { "Hips", "Head" })
         {
             GameObject b = Obj(bone, rider);
             b.AddComponent<Rigidbody>();
             b.AddComponent<CharacterJoint>();
         }
+        ragdoll.objectsToDetach = new[] { rider.transform.Find("Hips").gameObject };
         v.transform.position = new Vector3(0, 1, 0);
         return v;
     }

@@ -23,6 +23,8 @@ public class RagdollToggler : MonoBehaviour
         rbs = ragdollAnimator.GetComponentsInChildren<Rigidbody>();
         characterJoints = ragdollAnimator.GetComponentsInChildren<CharacterJoint>();
         controller = GetComponent<RCCCarControllerV2>();
+        // The ragdoll hangs from the animator; ReattachRagdoll puts the detached objects back there.
+        parent = ragdollAnimator.transform;
         originPositions = new Vector3[rbs.Length];
         originRotations = new Quaternion[rbs.Length];
         // Each body's local pose is recorded so ReattachRagdoll can restore it; gravity and
@@ -56,13 +58,14 @@ public class RagdollToggler : MonoBehaviour
             rbs[i].velocity = Vector3.zero;
         }
 
-        controller.canControl = false;
+        ragdollAnimator.enabled = true;
+        controller.canControl = true;
     }
 
     private void DeattachRagdoll()
     {
         ragdollAnimator.enabled = false;
-        controller.canControl = true;
+        controller.canControl = false;
         for (var i = 0; i < rbs.Length; i++)
         {
             // Every body gets the same velocity, so the ragdoll leaves as one piece.

@@ -98,9 +98,12 @@ public class GameTests
         Assert.Equal(1f, Get<Rigidbody>("ZIL/Rider/Hips").velocity.z);
         Assert.True(Get<Rigidbody>("ZIL/Rider/Head").useGravity);
         Assert.False(Get<Animator>("ZIL/Rider").enabled);
+        Assert.False(Get<RCCCarControllerV2>("ZIL").canControl);
         Run("wait 1.1");
         Assert.Equal(0f, Get<Rigidbody>("ZIL/Rider/Hips").velocity.z);
         Assert.False(Get<Rigidbody>("ZIL/Rider/Head").useGravity);
+        Assert.True(Get<Animator>("ZIL/Rider").enabled);
+        Assert.True(Get<RCCCarControllerV2>("ZIL").canControl);
     }
 
     [Fact]
