@@ -55,11 +55,11 @@ public class carStatsBox : MonoBehaviour
         // gm is set only in SetMiss, so SetMiss must run before fuel reaches 0.
         if (FuelCurrent <= 0)
             gm.Death();
-        // For 20 seconds after Start, a force of 350 is added every frame.
+        // For 20 seconds after Start, a forward force of 350 is added every frame.
         if (timer > 0.0f)
         {
             timer -= Time.deltaTime;
-            GetComponent<Rigidbody>().AddRelativeForce(transform.forward * 350);
+            GetComponent<Rigidbody>().AddRelativeForce(Vector3.forward * 350);
         }
         // Fuel burns in proportion to speed: at speed 120 it drops one unit per second.
         FuelCurrent -= Time.deltaTime * car.Speed / 120.0f;

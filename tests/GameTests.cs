@@ -64,7 +64,10 @@ public class GameTests
     public void TruckBurnsFuelMeetsWaterZonesAndMud()
     {
         Start();
-        Run("Canvas btnLevel 1", "enter ZIL Water", "exit ZIL shop", "set ZIL carStatsBox.FuelCurrent 5", "exit ZIL fuel");
+        Run("Canvas btnLevel 1", "set ZIL Transform.localEulerAngles 0,90,0", "wait 1");
+        Assert.True(Get<Rigidbody>("ZIL").velocity.x > 0.1f);
+        Assert.Equal(0f, Get<Rigidbody>("ZIL").velocity.z, 3);
+        Run("enter ZIL Water", "exit ZIL shop", "set ZIL carStatsBox.FuelCurrent 5", "exit ZIL fuel");
         Assert.Equal(0f, Get<carStatsBox>("ZIL").HpCurrent);
         Assert.False(Active("ShopButton"));
         Assert.True(Get<MeshRenderer>("ShopZone").enabled);
