@@ -29,7 +29,7 @@ public class SmoothCamera : MonoBehaviour
         // A factor of 5 × deltaTime closes about 8% of the gap per frame at 60 fps.
         transform.position = Vector3.Lerp(transform.position, pos, 5.0f * Time.deltaTime);
         lookPos = Vector3.Lerp(lookPos, target.position, 5.0f * Time.deltaTime);
-        transform.LookAt(target, target.up);
+        transform.LookAt(lookPos, target.up);
     }
 
     void WallClip()

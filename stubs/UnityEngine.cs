@@ -303,7 +303,12 @@ namespace UnityEngine
 
         public void LookAt(Transform target, Vector3 worldUp)
         {
-            Vector3 dir = target.position - position;
+            LookAt(target.position, worldUp);
+        }
+
+        public void LookAt(Vector3 worldPosition, Vector3 worldUp)
+        {
+            Vector3 dir = worldPosition - position;
             if (dir.magnitude > 0)
             {
                 rotation = Quaternion.LookRotation(dir, worldUp);
