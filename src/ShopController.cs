@@ -38,9 +38,7 @@ public class ShopController : MonoBehaviour {
 
         for (int i = 1; i < bikes.Length; i++)
         {
-            int inte = PlayerPrefs.GetInt("boughtBikes_" + i, 0);
-
-            if (inte == 1)
+            if (PlayerPrefs.GetInt("boughtBikes_" + i, 0) == 1)
                 boughtBikes[i] = true;
             else boughtBikes[i] = false;
         }

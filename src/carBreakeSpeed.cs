@@ -11,7 +11,7 @@ public class carBreakeSpeed : MonoBehaviour {
 	void Start () {
         maxSpeedInMud = UnityEngine.Random.Range(10, 20);
         minSpeedInMud = UnityEngine.Random.Range(3, 10);
-        car = transform.parent.transform.parent.GetComponent<RCCCarControllerV2>();
+        car = transform.parent.parent.GetComponent<RCCCarControllerV2>();
 	}
 
     void OnTriggerStay(Collider coll)

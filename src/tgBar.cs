@@ -25,7 +25,7 @@ public class tgBar : MonoBehaviour
 			current = 0;
 		}
 
-		img.fillAmount = (float)current / (float)max;
+		img.fillAmount = (float)current / max;
 	}
 
 	public void Set (int x)
