@@ -109,49 +109,49 @@ public class ShopManager : MonoBehaviour
     {
         // Upgrades go to the model's carStatsBox, while the bars in Update read carStats[id]. The
         // bars reflect an upgrade only when both refer to the same component.
-        carStatsBox a = carBox[id].carModel.GetComponent<carStatsBox>();
+        carStatsBox stats = carBox[id].carModel.GetComponent<carStatsBox>();
         if (carBox[id].bought)
         {
             if (stat == "hp")
             {
-                if (a.CarHpMaxLvl < 10 && money >= 125 * (id + 1))
+                if (stats.CarHpMaxLvl < 10 && money >= 125 * (id + 1))
                 {
                     money = money - 125 * (id + 1);
-                    a.CarHpMaxLvl++;
-                    a.UpdateStats();
+                    stats.CarHpMaxLvl++;
+                    stats.UpdateStats();
                 }
 
             }
             if (stat == "fuel")
             {
 
-                if (a.CarFuelMaxLvl < 10 && money >= 175 * (id + 1))
+                if (stats.CarFuelMaxLvl < 10 && money >= 175 * (id + 1))
                 {
                     money = money - 175 * (id + 1);
-                    a.CarFuelMaxLvl++;
-                    a.UpdateStats();
+                    stats.CarFuelMaxLvl++;
+                    stats.UpdateStats();
                 }
 
             }
             if (stat == "accel")
             {
 
-                if (a.CarAccelLvl < 10 && money >= 100 * (id + 1))
+                if (stats.CarAccelLvl < 10 && money >= 100 * (id + 1))
                 {
                     money = money - 100 * (id + 1);
-                    a.CarAccelLvl++;
-                    a.UpdateStats();
+                    stats.CarAccelLvl++;
+                    stats.UpdateStats();
                 }
 
             }
             if (stat == "mobility")
             {
 
-                if (a.CarMobilityLvl < 10 && money >= 150 * (id + 1))
+                if (stats.CarMobilityLvl < 10 && money >= 150 * (id + 1))
                 {
                     money = money - 150 * (id + 1);
-                    a.CarMobilityLvl++;
-                    a.UpdateStats();
+                    stats.CarMobilityLvl++;
+                    stats.UpdateStats();
                 }
             }
 
@@ -240,15 +240,15 @@ public class ShopManager : MonoBehaviour
             id = carBox.Length - 1;
         }
 
-        foreach (Garage a in carBox)
+        foreach (Garage garage in carBox)
         {
             carBox[id].carModel.GetComponent<RMCRealisticMotorcycleController>().enabled = false;
-            a.carModel.SetActive(false);
+            garage.carModel.SetActive(false);
         }
 
-        foreach (GameObject a in carImage)
+        foreach (GameObject image in carImage)
         {
-            a.SetActive(false);
+            image.SetActive(false);
         }
         carImage[id].SetActive(true);
         carBox[id].carModel.SetActive(true);

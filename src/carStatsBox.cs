@@ -96,9 +96,9 @@ public class carStatsBox : MonoBehaviour
     public void CheckWheel()
     {
         whiilInMud = 0;
-        foreach (MudChecker a in WheelBox)
+        foreach (MudChecker wheel in WheelBox)
         {
-            if (a.InMud)
+            if (wheel.InMud)
                 whiilInMud++;
         }
     }

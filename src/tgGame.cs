@@ -131,8 +131,8 @@ public class tgGame : MonoBehaviour {
 		if (isMainMenu == false) {
 			win = false;
 
-			int l = PlayerPrefs.GetInt ("levelCurrent");
-			Debug.Log ("<color=yellow><b>Level " + l + " is Loaded</b></color>");
+			int level = PlayerPrefs.GetInt ("levelCurrent");
+			Debug.Log ("<color=yellow><b>Level " + level + " is Loaded</b></color>");
 		}
 	}
 
